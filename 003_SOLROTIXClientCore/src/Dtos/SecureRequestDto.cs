@@ -1,0 +1,10 @@
+namespace SOLROTIX.Client.Core.Dtos
+{
+    /// <summary>
+    /// Request whose single Packet string carries the whole payload.
+    /// </summary>
+    public class SecureRequestDto
+    {
+        public string Packet { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace SOLROTIX.Client.Core
+{
+    /// <summary>
+    /// Logging abstraction; only Error takes an exception with the message.
+    /// </summary>
+    public interface ILogger
+    {
+        void Debug(string msg);
+
+        void Info(string msg);
+
+        void Error(string msg, Exception exception);
+    }
+}
