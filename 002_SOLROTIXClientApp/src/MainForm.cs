@@ -70,6 +70,18 @@ namespace SOLROTIX.Client.App
             Timer1Second();
         }
 
+        /// <summary>
+        /// Starts in the tray: the window handle is created without showing the window, so API
+        /// callbacks can be invoked on this thread, and the same check as on showing starts the
+        /// API.
+        /// </summary>
+        public void InitializeHidden()
+        {
+            CreateHandle();
+
+            _ = DoCheck();
+        }
+
         private void Timer1Second()
         {
             // Ticks are skipped while a launch or command is busy, or while the window is hidden

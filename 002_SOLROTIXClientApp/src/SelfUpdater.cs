@@ -15,7 +15,8 @@ namespace SOLROTIX.Client.App
     class SelfUpdater
     {
         private static HttpClient _httpClient;
-        private string _updaterUrl = "https://updates.example/client-app";
+        // SOLROTIX_UPDATER_URL points the update feed elsewhere, e.g. at a local stand-in.
+        private string _updaterUrl = Environment.GetEnvironmentVariable("SOLROTIX_UPDATER_URL") ?? "https://updates.example/client-app";
         public int[] WebSuggestedApiPorts = new int[0];
 
         private string _lastFilename;

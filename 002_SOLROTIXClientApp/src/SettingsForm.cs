@@ -13,7 +13,7 @@ namespace SOLROTIX.Client.App
 {
     public partial class SettingsForm : Form
     {
-        const string AutoStartLinkName = "World Sim Series";
+        internal const string AutoStartLinkName = "World Sim Series";
 
         private SettingsModel _settings;
         /// <summary>

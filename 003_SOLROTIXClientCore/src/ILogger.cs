@@ -3,7 +3,7 @@ using System;
 namespace SOLROTIX.Client.Core
 {
     /// <summary>
-    /// Logging abstraction; only Error takes an exception with the message.
+    /// Logging abstraction; only Error takes an exception with the message, and it may be left out.
     /// </summary>
     public interface ILogger
     {
@@ -11,6 +11,6 @@ namespace SOLROTIX.Client.Core
 
         void Info(string msg);
 
-        void Error(string msg, Exception exception);
+        void Error(string msg, Exception exception = null);
     }
 }

@@ -15,7 +15,8 @@ namespace SOLROTIX.Client.Core
         /// </summary>
         public static async Task<bool> CheckInternet(ILogger logger)
         {
-            bool connected = await CheckUrl("http://clients3.google.com/generate_204", logger);
+            // SOLROTIX_INTERNET_CHECK_URL points the first endpoint elsewhere, e.g. at a local stand-in.
+            bool connected = await CheckUrl(Environment.GetEnvironmentVariable("SOLROTIX_INTERNET_CHECK_URL") ?? "http://clients3.google.com/generate_204", logger);
             if (!connected)
             {
                 connected = await CheckUrl("https://paddock.galrovel.example", logger);

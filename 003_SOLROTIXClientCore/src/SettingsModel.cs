@@ -154,7 +154,7 @@ namespace SOLROTIX.Client.Core
             {
                 if (string.IsNullOrEmpty(this.DboxLauncherPath) || !File.Exists(this.DboxLauncherPath))
                 {
-                    errorsByProperty[nameof(this.SteamPath)] = $"DBOX launcher file \"{this.DboxLauncherPath}\" was not found!";
+                    errorsByProperty[nameof(this.DboxLauncherPath)] = $"DBOX launcher file \"{this.DboxLauncherPath}\" was not found!";
                 }
             }
 

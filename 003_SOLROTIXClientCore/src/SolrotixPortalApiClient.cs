@@ -12,6 +12,11 @@ namespace SOLROTIX.Client.Core
     public class SolrotixPortalApiClient
     {
         /// <summary>
+        /// SOLROTIX_PORTAL_API_URL points the uploads elsewhere, e.g. at a local stand-in.
+        /// </summary>
+        private static readonly string PortalApiBase = Environment.GetEnvironmentVariable("SOLROTIX_PORTAL_API_URL") ?? "https://paddock.example";
+
+        /// <summary>
         /// Sends the package as multipart field "file" under its file name. The token goes in the
         /// query string, URL-encoded.
         /// </summary>
@@ -26,7 +31,7 @@ namespace SOLROTIX.Client.Core
             {
                 Method = HttpMethod.Post,
                 Content = content,
-                RequestUri = new Uri($"https://paddock.example/api/client-app/cars/{carId}/skins?_tat={HttpUtility.UrlEncode(temporaryAccessToken)}"),
+                RequestUri = new Uri($"{PortalApiBase}/api/client-app/cars/{carId}/skins?_tat={HttpUtility.UrlEncode(temporaryAccessToken)}"),
             };
             httpRequestMessage.Headers.Add("X-Requested-With", "XMLHttpRequest");
             using var response = await httpClient.SendAsync(httpRequestMessage);

@@ -97,7 +97,7 @@ namespace SOLROTIX.Client.Mods.Core
                 // start.
                 if (!safeMode)
                 {
-                    LaunchAcsProcessWithSteam(_launchMode == SettingsModel.ACLaunchMethodEnum.Steam);
+                    LaunchAcsProcessWithSteam(_launchMode == SettingsModel.ACLaunchMethodEnum.SteamLaunch);
                 }
 
                 try
@@ -115,7 +115,7 @@ namespace SOLROTIX.Client.Mods.Core
 
                 if (safeMode)
                 {
-                    LaunchAcsProcessWithSteam(_launchMode == SettingsModel.ACLaunchMethodEnum.Steam);
+                    LaunchAcsProcessWithSteam(_launchMode == SettingsModel.ACLaunchMethodEnum.SteamLaunch);
                 }
 
                 // Request params can override every wait. For example, waitAcs defaults to 10000
