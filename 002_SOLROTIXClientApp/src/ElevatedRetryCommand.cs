@@ -10,13 +10,13 @@ namespace SOLROTIX.Client.App
     /// </summary>
     public class ElevatedRetryCommand : ElevatedCommand
     {
-        private bool _runningHere;
+        private bool _elevated;
 
         public ElevatedRetryCommand(ISerializableCommand innerCommand) : base(innerCommand)
         {
             InnerCommand.StatusChanged += c =>
             {
-                if (_runningHere)
+                if (!_elevated)
                 {
                     OnStatusChanged();
                 }
@@ -30,19 +30,18 @@ namespace SOLROTIX.Client.App
 
         public override string StatusText
         {
-            get => _runningHere ? InnerCommand.StatusText : base.StatusText;
+            get => _elevated ? base.StatusText : InnerCommand.StatusText;
             protected set => base.StatusText = value;
         }
 
         public override int? StatusProgress
         {
-            get => _runningHere ? InnerCommand.StatusProgress : base.StatusProgress;
+            get => _elevated ? base.StatusProgress : InnerCommand.StatusProgress;
             protected set => base.StatusProgress = value;
         }
 
         public override async Task ExecuteAsync(CancellationToken? cancellationToken = null)
         {
-            _runningHere = true;
             try
             {
                 await InnerCommand.ExecuteAsync(cancellationToken);
@@ -52,11 +51,8 @@ namespace SOLROTIX.Client.App
             {
                 Logger.Current.Error("Access denied, retrying elevated", ex);
             }
-            finally
-            {
-                _runningHere = false;
-            }
 
+            _elevated = true;
             await ExecuteElevatedAsync();
         }
     }

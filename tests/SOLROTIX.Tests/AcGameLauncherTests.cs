@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IniParser.Parser;
+using SOLROTIX.Client.Core;
+using SOLROTIX.Client.Core.Dtos;
+using SOLROTIX.Client.Mods.Core;
+using Xunit;
+
+namespace SOLROTIX.Tests
+{
+    /// <summary>
+    /// Launches the native game stand-in (stubs/native), which writes its log under
+    /// $HOME/Assetto Corsa like the game does under Documents.
+    /// </summary>
+    public class AcGameLauncherTests
+    {
+        private static readonly string StandInDir = Path.Combine(Path.GetDirectoryName(new Uri(typeof(AcGameLauncherTests).Assembly.CodeBase).LocalPath), "native");
+
+        private static SettingsModel LayOutGame(SettingsModel.ACLaunchMethodEnum method, bool withAcs = true)
+        {
+            var steam = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "launch-" + Guid.NewGuid())).FullName;
+            var game = Directory.CreateDirectory(Path.Combine(steam, "steamapps", "common", "assettocorsa")).FullName;
+            Directory.CreateDirectory(Path.Combine(game, "system", "cfg"));
+            File.WriteAllText(Path.Combine(game, "system", "cfg", "assetto_corsa.ini"), "[LOG]\nSUPPRESS=1\n[VIDEO]\nFPS=60\n");
+            File.Copy(Path.Combine(StandInDir, "steam.exe"), Path.Combine(steam, "steam.exe"));
+            if (withAcs)
+            {
+                File.Copy(Path.Combine(StandInDir, "acs.exe"), Path.Combine(game, "acs.exe"));
+            }
+
+            Environment.SetEnvironmentVariable("ACS_STANDIN_SECONDS", "2");
+            return new SettingsModel
+            {
+                SteamPath = steam,
+                AssettoPath = game,
+                MyAssettoPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Assetto Corsa"),
+                ACLaunchMethod = method,
+            };
+        }
+
+        private static LaunchAcRequestDto Request()
+        {
+            return new LaunchAcRequestDto
+            {
+                RemoteIp = "127.0.0.1", TcpPort = 9600, HttpPort = 8081, Title = "Sunday Cup", Password = "pw",
+                DriverName = "Jane Driver", DriverGuid = "76561198000000001", Car = "ks_mazda_mx5_cup", Skin = "00_red",
+                Track = "magione", TrackConfig = "", NationalityCode3 = "ITA", Params = "postAcSceneWait=0",
+                Mods = new List<GameModDto>
+                {
+                    new GameModDto { Uid = "app-1", Type = "AcApp", Data = "{\"GameName\":\"timer\"}" },
+                    new GameModDto { Uid = "csp-1", Type = "AcCsp", Data = "{}" },
+                },
+            };
+        }
+
+        [Theory]
+        [InlineData(SettingsModel.ACLaunchMethodEnum.DirectAcs)]
+        [InlineData(SettingsModel.ACLaunchMethodEnum.SteamLaunch)]
+        public void Launch_writes_race_ini_enables_logging_and_waits_for_the_game(SettingsModel.ACLaunchMethodEnum method)
+        {
+            var settings = LayOutGame(method);
+            var request = Request();
+            var launcher = new AcGameLauncher(settings, new TestLogger());
+
+            launcher.Launch(request, request.Mods, false);
+
+            Assert.True(launcher.CheckIsRunning());
+            var race = new IniDataParser().Parse(File.ReadAllText(Path.Combine(settings.MyAssettoPath, "cfg", "race.ini")));
+            Assert.Equal("ks_mazda_mx5_cup", race["RACE"]["MODEL"]);
+            Assert.Equal("00_red", race["CAR_0"]["SKIN"]);
+            Assert.Equal("magione", race["RACE"]["TRACK"]);
+            Assert.Equal("127.0.0.1", race["REMOTE"]["SERVER_IP"]);
+            Assert.Equal("9600", race["REMOTE"]["SERVER_PORT"]);
+            Assert.Equal("8081", race["REMOTE"]["SERVER_HTTP_PORT"]);
+            Assert.Equal("Jane Driver", race["CAR_0"]["DRIVER_NAME"]);
+            Assert.Equal("ITA", race["CAR_0"]["NATION_CODE"]);
+            Assert.Equal("0", race["GHOST_CAR"]["RECORDING"]);
+            var ini = new IniFile(Path.Combine(settings.AssettoPath, "system", "cfg", "assetto_corsa.ini"));
+            ini.ReadIfExists();
+            Assert.Equal("0", ini.GetValue("LOG", "SUPPRESS"));
+            Assert.Equal("60", ini.GetValue("VIDEO", "FPS"));
+
+            var until = DateTime.Now.AddSeconds(15);
+            while (launcher.CheckIsRunning() && DateTime.Now < until)
+            {
+                Thread.Sleep(200);
+            }
+            Assert.False(launcher.CheckIsRunning());
+        }
+
+        [Fact]
+        public void Launch_without_the_game_executable_fails()
+        {
+            var settings = LayOutGame(SettingsModel.ACLaunchMethodEnum.DirectAcs, withAcs: false);
+            var request = Request();
+
+            var error = Assert.Throws<Exception>(() => new AcGameLauncher(settings, new TestLogger()).Launch(request, request.Mods, false));
+
+            Assert.Contains("executable not found", error.Message);
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SOLROTIX.Client.App;
+using SOLROTIX.Client.Core;
+using SOLROTIX.Client.Core.Dtos;
+using Xunit;
+
+namespace SOLROTIX.Tests
+{
+    public class MainFormTests
+    {
+        [Fact]
+        public void Install_command_shows_its_status_and_progress_and_a_cancel_ends_in_the_error_panel()
+        {
+            using (var content = new ContentFixture(bytesPerSecond: 60000))
+            using (var app = new MainFormHarness())
+            {
+                app.Settings.AssettoPath = content.Settings.AssettoPath;
+                app.Settings.MyAssettoPath = content.Settings.MyAssettoPath;
+                var button = app.Get<Button>("actionButton");
+                var cancel = app.Get<ToolStripMenuItem>("cancelMenuItem");
+                var texts = new HashSet<string>();
+                var progress = new List<int>();
+                var cancelShown = false;
+
+                app.CallFromApiThread<InstallContentResultDto>("ApiInstallContent", new InstallContentRequestDto { Mods = new[] { content.Missing } }, () =>
+                {
+                    texts.Add(button.Text);
+                    var percent = app.Get<int?>("_actionButtonProgress");
+                    if (percent > 0)
+                    {
+                        progress.Add(percent.Value);
+                        if (percent > 20 && cancel.Enabled)
+                        {
+                            cancelShown = cancel.Available;
+                            cancel.PerformClick();
+                        }
+                    }
+                });
+
+                Assert.Contains("Installing Missing app (1/1)...", texts);
+                Assert.Contains(progress, x => x > 20 && x < 100);
+                Assert.True(cancelShown);
+                var errorPanel = app.Get<ErrorPanelControl>("errorPanelControl1");
+                Assert.Equal("Installing game content failed", errorPanel.Controls.OfType<Label>().Single(x => x.Name == "messageLabel").Text);
+                Assert.True(errorPanel.Visible);
+                Assert.Null(app.Get<int?>("_actionButtonProgress"));
+                Assert.Null(app.Get<ICommand>("_executingCommand"));
+                Assert.False(File.Exists(Path.Combine(content.Settings.AssettoPath, "apps", "python", "missing_app", "missing_app.py")));
+            }
+        }
+
+        [Fact]
+        public void Settings_validation_files_each_error_under_the_field_the_dialog_marks()
+        {
+            var settings = new SettingsModel { SteamPath = "/no/steam", AssettoPath = "/no/game", DboxEnabled = true, DboxLauncherPath = "/no/dbox.exe" };
+
+            Assert.False(settings.Validate(out var errors));
+
+            Assert.Equal(new[] { "AssettoPath", "DboxLauncherPath", "SteamPath" }, errors.Keys.OrderBy(x => x));
+            Assert.Contains("dbox.exe", errors["DboxLauncherPath"]);
+            Assert.Contains("steam.exe", errors["SteamPath"]);
+        }
+
+        [Fact]
+        public void Problem_report_holds_the_description_the_settings_and_the_logs()
+        {
+            MainFormHarness.InitializeLogger();
+            SOLROTIX.Client.App.Logger.Current.Info("report test line");
+
+            var report = new ReportForm(new SettingsModel { SteamPath = "/steam/for/report" }).SaveReport("The game did not start");
+
+            using (var zip = ZipFile.OpenRead(report))
+            {
+                Assert.Equal("The game did not start", new StreamReader(zip.GetEntry("description.txt").Open()).ReadToEnd());
+                Assert.Contains("/steam/for/report", new StreamReader(zip.GetEntry("state.json").Open()).ReadToEnd());
+                Assert.Contains("report test line", new StreamReader(zip.GetEntry("logs/client.log").Open()).ReadToEnd());
+            }
+        }
+
+        [Fact]
+        public void Self_updater_reads_the_feed_and_downloads_the_named_installer()
+        {
+            using (var server = new LocalHttpServer(context =>
+            {
+                var body = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/feed/latest.txt"
+                    ? "9.1.0.0\nSetup-9.1.exe\n42020,x,42021\n"
+                    : context.Request.Url.AbsolutePath == "/feed/Setup-9.1.exe" ? "installer bytes" : "");
+                context.Response.StatusCode = body.Length > 0 ? 200 : 404;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            }))
+            {
+                Environment.SetEnvironmentVariable("SOLROTIX_UPDATER_URL", server.Url + "/feed");
+                var updaterType = typeof(MainForm).Assembly.GetType("SOLROTIX.Client.App.SelfUpdater");
+                dynamic updater = Activator.CreateInstance(updaterType, true);
+                Environment.SetEnvironmentVariable("SOLROTIX_UPDATER_URL", null);
+
+                var latest = ((System.Threading.Tasks.Task<Tuple<string, string>>)updaterType.GetMethod("FetchLatestVersion").Invoke(updater, null)).Result;
+                Assert.Equal("9.1.0.0", latest.Item1);
+                Assert.False((bool)updaterType.GetMethod("AreWeLatestVersion").Invoke(updater, new object[] { latest.Item1 }));
+                Assert.Equal(new[] { 42020, 42021 }, (int[])updaterType.GetField("WebSuggestedApiPorts").GetValue(updater));
+
+                var file = ((System.Threading.Tasks.Task<string>)updaterType.GetMethod("DownloadNewVersion").Invoke(updater, null)).Result;
+                Assert.Equal("installer bytes", File.ReadAllText(file));
+            }
+        }
+    }
+}
