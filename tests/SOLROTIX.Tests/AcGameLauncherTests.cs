@@ -20,17 +20,14 @@ namespace SOLROTIX.Tests
     {
         private static readonly string StandInDir = Path.Combine(Path.GetDirectoryName(new Uri(typeof(AcGameLauncherTests).Assembly.CodeBase).LocalPath), "native");
 
-        private static SettingsModel LayOutGame(SettingsModel.ACLaunchMethodEnum method, bool withAcs = true)
+        private static SettingsModel LayOutGame(SettingsModel.ACLaunchMethodEnum method)
         {
             var steam = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "launch-" + Guid.NewGuid())).FullName;
             var game = Directory.CreateDirectory(Path.Combine(steam, "steamapps", "common", "assettocorsa")).FullName;
             Directory.CreateDirectory(Path.Combine(game, "system", "cfg"));
             File.WriteAllText(Path.Combine(game, "system", "cfg", "assetto_corsa.ini"), "[LOG]\nSUPPRESS=1\n[VIDEO]\nFPS=60\n");
             File.Copy(Path.Combine(StandInDir, "steam.exe"), Path.Combine(steam, "steam.exe"));
-            if (withAcs)
-            {
-                File.Copy(Path.Combine(StandInDir, "acs.exe"), Path.Combine(game, "acs.exe"));
-            }
+            File.Copy(Path.Combine(StandInDir, "acs.exe"), Path.Combine(game, "acs.exe"));
 
             Environment.SetEnvironmentVariable("ACS_STANDIN_SECONDS", "2");
             return new SettingsModel
@@ -93,14 +90,44 @@ namespace SOLROTIX.Tests
         }
 
         [Fact]
-        public void Launch_without_the_game_executable_fails()
+        public void LaunchAc_callback_shows_running_until_the_game_ends_and_a_failure_in_the_error_panel()
         {
-            var settings = LayOutGame(SettingsModel.ACLaunchMethodEnum.DirectAcs, withAcs: false);
-            var request = Request();
+            var game = LayOutGame(SettingsModel.ACLaunchMethodEnum.DirectAcs);
+            using (var app = new MainFormHarness())
+            {
+                app.Settings.SteamPath = game.SteamPath;
+                app.Settings.AssettoPath = game.AssettoPath;
+                app.Settings.MyAssettoPath = game.MyAssettoPath;
+                app.Settings.ACLaunchMethod = SettingsModel.ACLaunchMethodEnum.DirectAcs;
+                app.Settings.ConfirmGameLaunch = false;
+                app.Settings.DboxEnabled = false;
+                var button = app.Get<System.Windows.Forms.Button>("actionButton");
 
-            var error = Assert.Throws<Exception>(() => new AcGameLauncher(settings, new TestLogger()).Launch(request, request.Mods, false));
+                var launched = app.CallFromApiThread<LaunchAcResponseDto>("ApiLaunchRequest", Request());
 
-            Assert.Contains("executable not found", error.Message);
+                Assert.True(launched.Success);
+                Assert.Equal("Running...", button.Text);
+                Assert.Contains("Jane Driver", File.ReadAllText(Path.Combine(game.MyAssettoPath, "cfg", "race.ini")));
+
+                // The one-second timer runs while the window is shown; its ticks end the run.
+                typeof(SOLROTIX.Client.App.MainForm).GetField("_activated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(app.Form, true);
+                var tick = typeof(SOLROTIX.Client.App.MainForm).GetMethod("Timer1Second", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var until = DateTime.Now.AddSeconds(15);
+                while (button.Text == "Running..." && DateTime.Now < until)
+                {
+                    Thread.Sleep(200);
+                    tick.Invoke(app.Form, null);
+                }
+                Assert.NotEqual("Running...", button.Text);
+                Assert.Null(app.Get<AcGameLauncher>("_launcher"));
+
+                File.Delete(Path.Combine(game.AssettoPath, "acs.exe"));
+                var failed = app.CallFromApiThread<LaunchAcResponseDto>("ApiLaunchRequest", Request());
+
+                Assert.False(failed.Success);
+                var message = app.Get<SOLROTIX.Client.App.ErrorPanelControl>("errorPanelControl1").Controls.OfType<System.Windows.Forms.Label>().Single(x => x.Name == "messageLabel").Text;
+                Assert.Contains("executable not found", message);
+            }
         }
     }
 }
