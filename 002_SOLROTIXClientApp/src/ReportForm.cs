@@ -61,7 +61,7 @@ namespace SOLROTIX.Client.App
 
         private static void AddText(ZipArchive zip, string name, string text)
         {
-            using (var writer = new StreamWriter(zip.CreateEntry(name).Open(), Encoding.UTF8))
+            using (var writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false)))
             {
                 writer.Write(text ?? string.Empty);
             }

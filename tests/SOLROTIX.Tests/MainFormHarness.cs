@@ -21,6 +21,8 @@ namespace SOLROTIX.Tests
 
             Form = new MainForm();
             var handle = Form.Handle;
+            // Closing the window stores the settings the first time; the tests' settings stay unsaved.
+            Settings.FirstClosed = true;
         }
 
         public MainForm Form { get; }

@@ -50,6 +50,10 @@ namespace SOLROTIX.Tests
                 Assert.Equal("Installing game content failed", errorPanel.Controls.OfType<Label>().Single(x => x.Name == "messageLabel").Text);
                 Assert.True(errorPanel.Visible);
                 Assert.Null(app.Get<int?>("_actionButtonProgress"));
+                var escape = Message.Create(app.Form.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
+                var handled = (bool)typeof(MainForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app.Form, new object[] { escape, Keys.Escape });
+                Assert.True(handled);
+                Assert.False(errorPanel.Visible);
                 Assert.Null(app.Get<ICommand>("_executingCommand"));
                 Assert.False(File.Exists(Path.Combine(content.Settings.AssettoPath, "apps", "python", "missing_app", "missing_app.py")));
             }
