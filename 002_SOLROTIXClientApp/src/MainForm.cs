@@ -693,6 +693,9 @@ namespace SOLROTIX.Client.App
 
                         BringAppToFront();
 
+                        // Busy only while the window comes up, so that does not start a check;
+                        // the timer then counts down and drops the request after ten seconds.
+                        _isBusy = false;
                     }
                     else
                     {

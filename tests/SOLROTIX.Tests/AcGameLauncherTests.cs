@@ -121,6 +121,30 @@ namespace SOLROTIX.Tests
                 Assert.NotEqual("Running...", button.Text);
                 Assert.Null(app.Get<AcGameLauncher>("_launcher"));
 
+                // As after a passed check with Steam running and the game installed.
+                foreach (var flag in new[] { "_isUpToDate", "_isSteamRunning", "_isSteamUserLoggedIn", "_settingsValid" })
+                {
+                    typeof(SOLROTIX.Client.App.MainForm).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(app.Form, true);
+                }
+                app.Get<List<string>>("_detectedGames").Add("Assetto Corsa");
+                app.Settings.ConfirmGameLaunch = true;
+                Assert.True(app.CallFromApiThread<LaunchAcResponseDto>("ApiLaunchRequest", Request()).Success);
+                Assert.Equal("Launch - Sunday Cup (10)", button.Text);
+                Assert.False(app.Get<bool>("_isBusy"));
+                Thread.Sleep(1100);
+                typeof(SOLROTIX.Client.App.MainForm).GetMethod("UpdateState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(app.Form, null);
+                Assert.Equal("Launch - Sunday Cup (9)", button.Text);
+                var click = typeof(SOLROTIX.Client.App.MainForm).GetMethod("updateButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                click.Invoke(app.Form, new object[] { button, EventArgs.Empty });
+                app.Pump(System.Threading.Tasks.Task.Run(() =>
+                {
+                    while (app.Get<AcGameLauncher>("_launcher") == null || button.Text != "Running...") Thread.Sleep(50);
+                }));
+                Assert.Equal("Running...", button.Text);
+                Thread.Sleep(3000);
+                tick.Invoke(app.Form, null);
+                app.Settings.ConfirmGameLaunch = false;
+
                 File.Delete(Path.Combine(game.AssettoPath, "acs.exe"));
                 var failed = app.CallFromApiThread<LaunchAcResponseDto>("ApiLaunchRequest", Request());
 
