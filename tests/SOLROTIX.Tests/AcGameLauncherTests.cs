@@ -136,7 +136,7 @@ namespace SOLROTIX.Tests
                 Assert.Equal("Launch - Sunday Cup (9)", button.Text);
                 var click = typeof(SOLROTIX.Client.App.MainForm).GetMethod("updateButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 click.Invoke(app.Form, new object[] { button, EventArgs.Empty });
-                app.Pump(System.Threading.Tasks.Task.Run(() =>
+                MainFormHarness.Pump(System.Threading.Tasks.Task.Run(() =>
                 {
                     while (app.Get<AcGameLauncher>("_launcher") == null || button.Text != "Running...") Thread.Sleep(50);
                 }));

@@ -133,12 +133,7 @@ namespace SOLROTIX.Tests
         private static T RunWhilePumping<T>(Func<Task<T>> start)
         {
             var task = start();
-            var until = DateTime.Now.AddSeconds(120);
-            while (!task.IsCompleted && DateTime.Now < until)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(5);
-            }
+            MainFormHarness.Pump(task, null, 120000);
             return task.Result;
         }
     }

@@ -58,7 +58,7 @@ namespace SOLROTIX.Tests
             return task.Result;
         }
 
-        public void Pump(Task task, Action observe = null, int timeoutMs = 60000)
+        public static void Pump(Task task, Action observe = null, int timeoutMs = 60000)
         {
             var until = DateTime.Now.AddMilliseconds(timeoutMs);
             while (!task.IsCompleted && DateTime.Now < until)
@@ -70,7 +70,7 @@ namespace SOLROTIX.Tests
             Application.DoEvents();
             if (!task.IsCompleted)
             {
-                throw new TimeoutException("MainForm call did not finish");
+                throw new TimeoutException("The call on the UI thread did not finish");
             }
         }
 
