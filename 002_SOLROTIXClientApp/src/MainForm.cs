@@ -953,7 +953,12 @@ namespace SOLROTIX.Client.App
                     _apiHost.Dispose();
                 }
 
-                Application.Exit();
+                // Mono's Application.Exit closes this form again; that nested close must not
+                // call it once more.
+                if (e.CloseReason != CloseReason.ApplicationExitCall)
+                {
+                    Application.Exit();
+                }
             }
         }
 

@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using SOLROTIX.Client.API;
 using SOLROTIX.Client.App;
 using SOLROTIX.Client.Core;
 using SOLROTIX.Client.Core.Dtos;
@@ -56,6 +60,44 @@ namespace SOLROTIX.Tests
                 Assert.False(errorPanel.Visible);
                 Assert.Null(app.Get<ICommand>("_executingCommand"));
                 Assert.False(File.Exists(Path.Combine(content.Settings.AssettoPath, "apps", "python", "missing_app", "missing_app.py")));
+            }
+        }
+
+        [Fact]
+        public void Closing_the_window_hides_it_and_Exit_stops_the_api_and_closes_it()
+        {
+            using (var app = new MainFormHarness())
+            using (var client = new HttpClient())
+            {
+                // A port as the update feed suggests it, for when 42010-42012 are taken.
+                app.Get<SelfUpdater>("_updater").WebSuggestedApiPorts = new[] { LocalHttpServer.FreePort() };
+                typeof(MainForm).GetMethod("StartStopApi", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app.Form, null);
+                var ping = $"http://127.0.0.1:{SolrotixApi.Settings.ListenPort}/ping";
+                var exit = app.Get<ToolStripMenuItem>("exitMenuItem");
+                // Showing starts a check, which keeps the menu disabled until it ends.
+                Action showAndWaitForTheCheck = () =>
+                {
+                    app.Form.Show();
+                    MainFormHarness.Pump(Task.Run(() => SpinWait.SpinUntil(() => exit.Enabled, 60000)));
+                };
+
+                showAndWaitForTheCheck();
+                app.Form.Close();
+                Application.DoEvents();
+                Assert.False(app.Form.Visible);
+                Assert.False(app.Form.IsDisposed);
+                Assert.NotEmpty(client.GetStringAsync(ping).Result);
+
+                showAndWaitForTheCheck();
+                // Exit closes the form, and Application.Exit closes it once more; a third close
+                // would repeat without end and crash the test host, so it fails here instead.
+                // Closing is raised before the form's own FormClosing handler.
+                var closes = 0;
+                app.Form.Closing += (sender, e) => Assert.True(++closes <= 2, "Exit closed the form again and again");
+                exit.PerformClick();
+                Application.DoEvents();
+                Assert.True(app.Form.IsDisposed);
+                Assert.ThrowsAny<Exception>(() => client.GetStringAsync(ping).Result);
             }
         }
 
