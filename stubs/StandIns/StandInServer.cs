@@ -15,7 +15,7 @@ namespace SOLROTIX.StandIns
     /// Answers on 127.0.0.1:
     ///   GET /generate_204                       internet check
     ///   GET /client-app/latest.txt              update feed: version, installer name, suggested API ports, url
-    ///   GET /client-app/&lt;installer&gt;             the installer of that version
+    ///   GET /client-app/&lt;installer&gt;             the installer of that version: this program (InstallerStandIn)
     ///   POST /api/client-app/cars/{id}/skins    livery upload (multipart "file", token in _tat), kept under ROOT/uploads
     ///   GET|HEAD /mods/&lt;file&gt;                    files under ROOT/mods, with Range requests
     /// </summary>
@@ -74,7 +74,7 @@ namespace SOLROTIX.StandIns
                 }
                 else if (path == "/client-app/" + InstallerName)
                 {
-                    await WriteText(response, 200, $"Stand-in installer of SOLROTIX Client {_latestVersion}\n", "application/octet-stream");
+                    await SendFile(request, response, typeof(StandInServer).Assembly.Location);
                 }
                 else if (request.HttpMethod == "POST" && path.StartsWith("/api/client-app/cars/") && path.EndsWith("/skins"))
                 {
