@@ -7,7 +7,7 @@ namespace SOLROTIX.StandIns
 {
     public static class InstallerStandIn
     {
-        private const string NamePrefix = "SOLROTIX-Client-Setup-";
+        public const string NamePrefix = "SOLROTIX-Client-Setup-";
 
         /// <summary>
         /// Started as SOLROTIX-Client-Setup-VERSION.exe, records the run with that version in

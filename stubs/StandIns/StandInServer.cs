@@ -36,7 +36,7 @@ namespace SOLROTIX.StandIns
             _bytesPerSecond = bytesPerSecond;
         }
 
-        private string InstallerName => $"SOLROTIX-Client-Setup-{_latestVersion}.exe";
+        private string InstallerName => $"{InstallerStandIn.NamePrefix}{_latestVersion}.exe";
 
         public void Run()
         {
