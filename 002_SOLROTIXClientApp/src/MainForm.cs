@@ -468,6 +468,8 @@ namespace SOLROTIX.Client.App
                 // invalid, and the next check after that starts it again.
                 if (_apiHost == null)
                 {
+                    // An error from an earlier failed start is dropped; a new failure sets it again.
+                    _apiErrorMessage = null;
                     Logger.Current.Debug($"Starting API...");
                     // Tries the fixed ports 42010-42012 first, then any ports suggested by the
                     // website. Union drops duplicates and keeps this order. A result of 0 means
@@ -564,7 +566,7 @@ namespace SOLROTIX.Client.App
         {
             return this.InvokeIfRequired(async () =>
             {
-                // ExecuteCommand shows failures in the error panel and does not rethrow them. It
+                // ExecuteCommand shows failures in the error panel and returns false for them. It
                 // throws only when another command is already running, and that exception reaches
                 // the API caller.
                 var command = new ElevatedRetryCommand(new InstallContentCommand(request, _settings));
@@ -575,11 +577,11 @@ namespace SOLROTIX.Client.App
 
                 BringAppToFront();
 
-                await ExecuteCommand(command);
+                var succeeded = await ExecuteCommand(command);
 
                 return new InstallContentResultDto
                 {
-                    Success = true,
+                    Success = succeeded,
                 };
             }).Result;
         }
@@ -1044,7 +1046,7 @@ namespace SOLROTIX.Client.App
             }
         }
 
-        public async Task ExecuteCommand(ICommand command)
+        public async Task<bool> ExecuteCommand(ICommand command)
         {
             // Only one command runs at a time. A second caller gets a UserException, which the API
             // path passes back to the website.
@@ -1055,6 +1057,7 @@ namespace SOLROTIX.Client.App
 
             _executingCommand = command;
             _executingCommandCancellationToken = new CancellationTokenSource();
+            var succeeded = false;
 
             _isBusy = true;
             actionButton.Enabled = false;
@@ -1088,6 +1091,7 @@ namespace SOLROTIX.Client.App
                 try
                 {
                     await command.ExecuteAsync(_executingCommandCancellationToken.Token);
+                    succeeded = true;
                 }
                 catch (UserException e)
                 {
@@ -1129,6 +1133,7 @@ namespace SOLROTIX.Client.App
             _isBusy = false;
             SetHasError(false);
             UpdateState();
+            return succeeded;
         }
 
         private void ShowMe()

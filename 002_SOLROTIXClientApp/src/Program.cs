@@ -19,6 +19,15 @@ namespace SOLROTIX.Client.App
         private static Mutex _mutex = new Mutex(true, "{049B4577-46B0-4EAA-ADC3-CA82C748734A}");
 
         /// <summary>
+        /// Closes this process's handle of the single-instance mutex, so a copy that this one
+        /// starts in its place (self-update) becomes the instance.
+        /// </summary>
+        internal static void ReleaseSingleInstance()
+        {
+            _mutex.Dispose();
+        }
+
+        /// <summary>
         /// The main entry point for the application.
         /// </summary>
         [STAThread]

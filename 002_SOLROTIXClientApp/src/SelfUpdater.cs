@@ -42,6 +42,8 @@ namespace SOLROTIX.Client.App
         {
             _httpClient = _httpClient ?? new HttpClient();
             var response = await _httpClient.GetAsync($"{_updaterUrl}/latest.txt");
+            // An error page is no feed: its first line must not be taken as the latest version.
+            response.EnsureSuccessStatusCode();
             var stream = await response.Content.ReadAsStreamAsync();
             using (var sr = new StreamReader(stream))
             {
@@ -52,7 +54,9 @@ namespace SOLROTIX.Client.App
                 WebSuggestedApiPorts = (apiPortSuggestions ?? string.Empty).Split(',').Select(x => int.TryParse(x, out var val) ? val : 0).Where(x => x > 0).ToArray();
 
                 this._lastFilename = filename;
-                this._lastUrl = string.IsNullOrWhiteSpace(url) ? null : url;
+                // A download address named by the feed is taken only over TLS; otherwise the
+                // installer comes from the feed's own folder.
+                this._lastUrl = Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.Scheme == Uri.UriSchemeHttps ? url : null;
 
                 return Tuple.Create(version, filename);
             }
@@ -61,7 +65,7 @@ namespace SOLROTIX.Client.App
         public async Task<string> DownloadNewVersion()
         {
             var tempDir = Path.GetFullPath(Path.GetTempPath());
-            var downloadedPath = Path.GetFullPath(Path.Combine(tempDir, Path.GetFileName(this._lastFilename)));
+            var downloadedPath = Path.GetFullPath(Path.Combine(tempDir, Path.GetFileName(this._lastFilename ?? "latest.exe")));
             if (!string.Equals(Path.GetDirectoryName(downloadedPath), tempDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
             {
                 throw new InvalidOperationException("Invalid update file name");
@@ -137,6 +141,9 @@ namespace SOLROTIX.Client.App
             }
             catch { }
             
+            // The new copy must find the single-instance mutex free, or it would only signal this
+            // one, which is about to be killed.
+            Program.ReleaseSingleInstance();
             Process.Start(mainExe);
             Process.GetCurrentProcess().Kill();
         }

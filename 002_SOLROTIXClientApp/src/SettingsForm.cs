@@ -240,7 +240,7 @@ namespace SOLROTIX.Client.App
         {
             dboxPathBrowseBtn.Enabled = dboxCheckbox.Checked;
             dboxPathText.Enabled = dboxCheckbox.Checked;
-            if (!dboxCheckbox.Enabled)
+            if (!dboxCheckbox.Checked)
             {
                 dboxPathText.Text = string.Empty;
             }

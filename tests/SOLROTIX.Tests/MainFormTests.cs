@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -70,8 +72,22 @@ namespace SOLROTIX.Tests
             using (var client = new HttpClient())
             {
                 // A port as the update feed suggests it, for when 42010-42012 are taken.
-                app.Get<SelfUpdater>("_updater").WebSuggestedApiPorts = new[] { LocalHttpServer.FreePort() };
-                typeof(MainForm).GetMethod("StartStopApi", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app.Form, null);
+                var suggested = LocalHttpServer.FreePort();
+                app.Get<SelfUpdater>("_updater").WebSuggestedApiPorts = new[] { suggested };
+                Action startStopApi = () => typeof(MainForm).GetMethod("StartStopApi", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app.Form, null);
+
+                // While other listeners hold the ports the start fails; once they are free the
+                // next start succeeds and its error is gone.
+                var blockers = new[] { 42010, 42011, 42012, suggested }.Select(port => new TcpListener(IPAddress.Loopback, port)).ToList();
+                foreach (var blocker in blockers)
+                {
+                    try { blocker.Start(); } catch (SocketException) { }
+                }
+                startStopApi();
+                Assert.NotNull(app.Get<string>("_apiErrorMessage"));
+                blockers.ForEach(x => x.Stop());
+                startStopApi();
+                Assert.Null(app.Get<string>("_apiErrorMessage"));
                 var ping = $"http://127.0.0.1:{SolrotixApi.Settings.ListenPort}/ping";
                 var exit = app.Get<ToolStripMenuItem>("exitMenuItem");
                 // Showing starts a check, which keeps the menu disabled until it ends.
@@ -132,12 +148,13 @@ namespace SOLROTIX.Tests
         [Fact]
         public void Self_updater_reads_the_feed_and_downloads_the_named_installer()
         {
+            var feed = "9.1.0.0\nSetup-9.1.exe\n42020,x,42021\n";
             using (var server = new LocalHttpServer(context =>
             {
-                var body = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/feed/latest.txt"
-                    ? "9.1.0.0\nSetup-9.1.exe\n42020,x,42021\n"
-                    : context.Request.Url.AbsolutePath == "/feed/Setup-9.1.exe" ? "installer bytes" : "");
-                context.Response.StatusCode = body.Length > 0 ? 200 : 404;
+                var files = new Dictionary<string, string> { ["/feed/latest.txt"] = feed, ["/feed/Setup-9.1.exe"] = "installer bytes", ["/feed/latest.exe"] = "default installer", ["/plain/Setup-9.1.exe"] = "plain installer" };
+                var found = files.TryGetValue(context.Request.Url.AbsolutePath, out var text) && text != null;
+                var body = System.Text.Encoding.UTF8.GetBytes(found ? text : "Service unavailable");
+                context.Response.StatusCode = found ? 200 : 503;
                 context.Response.OutputStream.Write(body, 0, body.Length);
             }))
             {
@@ -146,13 +163,27 @@ namespace SOLROTIX.Tests
                 dynamic updater = Activator.CreateInstance(updaterType, true);
                 Environment.SetEnvironmentVariable("SOLROTIX_UPDATER_URL", null);
 
-                var latest = ((System.Threading.Tasks.Task<Tuple<string, string>>)updaterType.GetMethod("FetchLatestVersion").Invoke(updater, null)).Result;
+                Func<Tuple<string, string>> fetch = () => ((System.Threading.Tasks.Task<Tuple<string, string>>)updaterType.GetMethod("FetchLatestVersion").Invoke(updater, null)).Result;
+                Func<string> download = () => File.ReadAllText(((System.Threading.Tasks.Task<string>)updaterType.GetMethod("DownloadNewVersion").Invoke(updater, null)).Result);
+                var latest = fetch();
                 Assert.Equal("9.1.0.0", latest.Item1);
                 Assert.False((bool)updaterType.GetMethod("AreWeLatestVersion").Invoke(updater, new object[] { latest.Item1 }));
                 Assert.Equal(new[] { 42020, 42021 }, (int[])updaterType.GetField("WebSuggestedApiPorts").GetValue(updater));
+                Assert.Equal("installer bytes", download());
 
-                var file = ((System.Threading.Tasks.Task<string>)updaterType.GetMethod("DownloadNewVersion").Invoke(updater, null)).Result;
-                Assert.Equal("installer bytes", File.ReadAllText(file));
+                // A download address the feed names is taken over TLS only.
+                feed = $"9.1.0.0\nSetup-9.1.exe\n\n{server.Url}/plain/Setup-9.1.exe\n";
+                fetch();
+                Assert.Equal("installer bytes", download());
+
+                // With no installer name the feed's default one is fetched.
+                feed = "9.2.0.0\n";
+                fetch();
+                Assert.Equal("default installer", download());
+
+                // An error page gives no version.
+                feed = null;
+                Assert.ThrowsAny<Exception>(() => fetch());
             }
         }
     }

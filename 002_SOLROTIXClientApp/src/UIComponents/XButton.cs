@@ -31,6 +31,9 @@ namespace SOLROTIX.Client.App.UIComponents
                 await Task.Delay(frameMs);
                 this.Progress = (int)(BezierBlend((t / (float)milliseconds)) * progressDelta + initialProgress);
             }
+
+            // The frames stop short of the full time, so the last step lands on the target.
+            this.Progress = progress;
         }
 
         private static float BezierBlend(float t)
