@@ -64,9 +64,10 @@ namespace SOLROTIX.Client.Core
         // Decrypt a file with a key given as text
         public void DecryptFile(string filePath, string encryptedFilePath, string keyText)
         {
-            // filePath is the encrypted input and encryptedFilePath receives the plaintext.
+            // filePath is the encrypted input and encryptedFilePath receives the plaintext, written
+            // only once the tag has been checked.
             using (FileStream inputFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
-            using (FileStream outputFileStream = new FileStream(encryptedFilePath, FileMode.Create, FileAccess.Write))
+            using (MemoryStream plaintextStream = new MemoryStream())
             {
                 var keyBytes = Encoding.UTF8.GetBytes(keyText);
 
@@ -95,13 +96,14 @@ namespace SOLROTIX.Client.Core
                 {
                     int length = gcm.ProcessBytes(buffer, 0, bytesRead, decryptedBuffer, 0);
 
-                    outputFileStream.Write(decryptedBuffer, 0, length);
+                    plaintextStream.Write(decryptedBuffer, 0, length);
                 }
 
                 // If it reaches here, the tag is valid
                 int finalBytes = gcm.DoFinal(buffer, 0);
 
-                outputFileStream.Write(buffer, 0, finalBytes);
+                plaintextStream.Write(buffer, 0, finalBytes);
+                File.WriteAllBytes(encryptedFilePath, plaintextStream.ToArray());
             }
         }
     }

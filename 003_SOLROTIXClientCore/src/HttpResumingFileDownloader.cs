@@ -90,7 +90,7 @@ namespace SOLROTIX.Client.Core
                 request.Headers.Range = new RangeHeaderValue(downloadedSize, null);
             }
 
-            using (var response = await _httpClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
+            using (var response = await _httpClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancellationToken ?? CancellationToken.None))
             {
                 response.EnsureSuccessStatusCode();
 
@@ -104,13 +104,14 @@ namespace SOLROTIX.Client.Core
                     {
                         while (true)
                         {
-                            // Cancellation is checked once per 64 KB chunk, before each read.
+                            // Cancellation is checked before each 64 KB chunk, and ends a read that
+                            // waits on the server.
                             if (cancellationToken?.IsCancellationRequested ?? false)
                             {
                                 throw new OperationCanceledException("Download cancelled", cancellationToken.Value);
                             }
 
-                            int bytesRead = await stream.ReadAsync(buffer, 0, buffer.Length);
+                            int bytesRead = await stream.ReadAsync(buffer, 0, buffer.Length, cancellationToken ?? CancellationToken.None);
 
                             if (bytesRead <= 0)
                             {

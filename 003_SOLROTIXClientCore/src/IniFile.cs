@@ -106,7 +106,8 @@ namespace SOLROTIX.Client.Core
                 {
                     if (currentSection == targetSection)
                     {
-                        _lines.Insert(i - 1, $"{targetKey}={newValue}");
+                        // The missing key goes last in its section, just before the next header.
+                        _lines.Insert(i, $"{targetKey}={newValue}");
                         _hasChanges = true;
                         return this;
                     }
@@ -147,7 +148,12 @@ namespace SOLROTIX.Client.Core
                 }
             }
 
-            _lines.Add("[" + targetSection + "]");
+            // A section that runs to the end of the file gets the key there, without a second
+            // header.
+            if (currentSection != targetSection)
+            {
+                _lines.Add("[" + targetSection + "]");
+            }
             _lines.Add($"{targetKey}={newValue}");
             _hasChanges = true;
             return this;

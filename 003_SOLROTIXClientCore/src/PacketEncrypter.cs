@@ -24,6 +24,7 @@ namespace SOLROTIX.Client.Core
             // ToByteArrayUnsigned drops BigInteger's sign byte; RSAParameters expects big-endian
             // unsigned bytes.
             csParams.Modulus = rsaParams.Modulus.ToByteArrayUnsigned();
+            csParams.Exponent = rsaParams.Exponent.ToByteArrayUnsigned();
 
             _rsa.ImportParameters(csParams);
         }

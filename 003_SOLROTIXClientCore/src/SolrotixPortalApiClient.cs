@@ -22,7 +22,7 @@ namespace SOLROTIX.Client.Core
         /// </summary>
         public async Task UploadCustomLiveryAsync(int carId, string packageFilePath, string temporaryAccessToken)
         {
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
 
             using var content = new MultipartFormDataContent("Upload----" + DateTime.Now.ToString(CultureInfo.InvariantCulture));
             content.Add(new StreamContent(new FileStream(packageFilePath, FileMode.Open)), "file", Path.GetFileName(packageFilePath));
