@@ -26,7 +26,7 @@ namespace SOLROTIX.Client.Mods.Core
 
             var v = FileVersionInfo.GetVersionInfo(dWrite);
             // The patch is recognised by a case-insensitive prefix of the DLL's file description.
-            if (!v.FileDescription.ToLower().StartsWith("custom shaders patch"))
+            if (!(v.FileDescription ?? string.Empty).ToLower().StartsWith("custom shaders patch"))
             {
                 errorMessage("Custom Shaders Patch is not installed. Minimum version " + data.CspMinVersion + " is required. See FAQ for more information.");
                 return false;

@@ -102,8 +102,10 @@ namespace SOLROTIX.Client.Mods.Core
             {
                 var metadata = scratchImage.GetMetadata();
 
-                // This enum range covers the BC1 to BC7 block formats.
-                if (metadata.Format >= DXGI_FORMAT.BC1_TYPELESS && metadata.Format <= DXGI_FORMAT.BC7_UNORM_SRGB)
+                // These enum ranges cover the BC1 to BC5 and BC6H to BC7 block formats; the plain
+                // B8G8R8A8 and similar formats between them are not compressed.
+                if ((metadata.Format >= DXGI_FORMAT.BC1_TYPELESS && metadata.Format <= DXGI_FORMAT.BC5_SNORM)
+                    || (metadata.Format >= DXGI_FORMAT.BC6H_TYPELESS && metadata.Format <= DXGI_FORMAT.BC7_UNORM_SRGB))
                 {
                     // Decompress first
                     var decompressed = scratchImage.Decompress(DXGI_FORMAT.UNKNOWN);

@@ -25,7 +25,9 @@ namespace SOLROTIX.Client.Mods.Core
             if (!Directory.Exists(_accDocumentsPath))            
                 throw new UserException(_accDocumentsPath + " does not exist. If you haven't started Assetto Corsa Competizione yet, try launching it, and try livery upload again.");
 
-            await PackageExtractHelper.ExtractZipWithProgress(packageFilePath, _accDocumentsPath, null, false, null, ExtractEntryFilter);
+            // The package holds Cars/ and Liveries/ at its root, as AccSkinPacker makes it; they
+            // belong under Customs.
+            await PackageExtractHelper.ExtractZipWithProgress(packageFilePath, Path.Combine(_accDocumentsPath, "Customs"), null, false, null, ExtractEntryFilter);
         }
 
         private bool ExtractEntryFilter(string entry)
@@ -33,9 +35,9 @@ namespace SOLROTIX.Client.Mods.Core
             if (!PackageExtractHelper.DefaultExtractFilterEntries(entry))
                 return false;
 
-            // Only entries whose lower-cased path starts with customs/liveries/ are extracted; all
+            // Only entries whose lower-cased path starts with cars/ or liveries/ are extracted; all
             // other entries in the package are skipped.
-            if (!entry.ToLower().StartsWith("customs/liveries/"))
+            if (!entry.ToLower().StartsWith("cars/") && !entry.ToLower().StartsWith("liveries/"))
                 return false;
 
             return true;

@@ -17,11 +17,11 @@ namespace SOLROTIX.Client.Mods.Core
 
         /// <summary>
         /// Enumeration is lazy, so files are read as the caller iterates. It yields nothing when
-        /// the documents folder is absent.
+        /// the documents folder or its Customs/Cars folder is absent.
         /// </summary>
         public IEnumerable<AccSkin> EnumerateAll()
         {
-            if (Directory.Exists(_accDocumentsPath))
+            if (Directory.Exists(Path.Combine(_accDocumentsPath, "Customs", "Cars")))
             {
                 var jsonFilesRoot = Path.Combine(_accDocumentsPath, "Customs", "Cars");
                 // Only top-level *.json files are read; subfolders are not searched.

@@ -45,10 +45,10 @@ namespace DirectXTexNet
             };
             if (!IsCompressed(format))
             {
-                // Plain formats are held as pixels at once, so resizing needs no decompress step.
+                // Plain formats are held as RGBA pixels at once, so resizing needs no decompress
+                // step; the metadata keeps the file's own format, as DirectXTex reports it.
                 image._rgba = Decode(dds);
                 image._dds = null;
-                image._metadata.Format = DXGI_FORMAT.R8G8B8A8_UNORM;
             }
             return image;
         }

@@ -52,6 +52,12 @@ namespace SOLROTIX.Tests
             {
                 encoder.EncodeToDds(new byte[4096 * 2048 * 4], 4096, 2048, PixelFormat.Rgba32).Write(dds);
             }
+            // An uncompressed B8G8R8A8 texture, whose format number lies between BC5 and BC6H.
+            encoder.OutputOptions.Format = CompressionFormat.Bgra;
+            using (var dds = File.Create(Path.Combine(skin, "decal.dds")))
+            {
+                encoder.EncodeToDds(new byte[64 * 64 * 4], 64, 64, PixelFormat.Rgba32).Write(dds);
+            }
 
             var requests = new List<string>();
             byte[] uploaded = null;
@@ -69,16 +75,19 @@ namespace SOLROTIX.Tests
                 Assert.Equal(new[] { "/api/client-app/cars/15/skins?_tat=token%2b1" }, requests);
                 using (var zip = new ZipArchive(new MemoryStream(uploaded)))
                 {
-                    Assert.Equal(new[] { "body.dds", "ui_skin.json" }, zip.Entries.Select(x => x.FullName).OrderBy(x => x));
-                    var header = new byte[148];
-                    using (var dds = zip.GetEntry("body.dds").Open())
+                    Assert.Equal(new[] { "body.dds", "decal.dds", "ui_skin.json" }, zip.Entries.Select(x => x.FullName).OrderBy(x => x));
+                    foreach (var texture in new[] { ("body.dds", 2048, 1024), ("decal.dds", 64, 64) })
                     {
-                        dds.Read(header, 0, header.Length);
+                        var header = new byte[148];
+                        using (var dds = zip.GetEntry(texture.Item1).Open())
+                        {
+                            dds.Read(header, 0, header.Length);
+                        }
+                        Assert.Equal(texture.Item3, BitConverter.ToInt32(header, 12));
+                        Assert.Equal(texture.Item2, BitConverter.ToInt32(header, 16));
+                        var fourCc = System.Text.Encoding.ASCII.GetString(header, 84, 4);
+                        Assert.True(fourCc == "DXT5" || (fourCc == "DX10" && BitConverter.ToInt32(header, 128) == 77), texture.Item1 + ": " + fourCc);
                     }
-                    Assert.Equal(1024, BitConverter.ToInt32(header, 12));
-                    Assert.Equal(2048, BitConverter.ToInt32(header, 16));
-                    var fourCc = System.Text.Encoding.ASCII.GetString(header, 84, 4);
-                    Assert.True(fourCc == "DXT5" || (fourCc == "DX10" && BitConverter.ToInt32(header, 128) == 77), fourCc);
                 }
             }
 
@@ -128,6 +137,15 @@ namespace SOLROTIX.Tests
                     Assert.Equal(512, preview.Height);
                 }
             }
+
+            // Installed into a documents folder that has no Customs yet, the package gives the
+            // same car and livery back.
+            var installed = Directory.CreateDirectory(Path.Combine(documents, "installed")).FullName;
+            Assert.Empty(new AccSkinsReader(installed).EnumerateAll());
+            Task.Run(() => new AccSkinInstaller(installed).Install(package)).Wait();
+            var installedSkin = new AccSkinsReader(installed).EnumerateAll().Single();
+            Assert.Equal(31, installedSkin.CarModel);
+            Assert.Equal(Path.Combine(installed, "Customs", "Liveries", "My Livery", "decals.png"), installedSkin.DecalsPngFile);
         }
 
         private static T RunWhilePumping<T>(Func<Task<T>> start)
