@@ -68,15 +68,22 @@ namespace SOLROTIX.Client.API
                 steamId = null;
             }
 
-            if (steamId != _lastSteamId)
+            // One request at a time updates the cache, so none reads an id before its encrypted
+            // value is written.
+            string encryptedSteamId;
+            lock (_packetEncrypter)
             {
-                _lastSteamId = steamId;
-                _lastEncryptedSteamId = steamId != null ? _packetEncrypter.EncryptUtf8(steamId) : null;
+                if (steamId != _lastSteamId)
+                {
+                    _lastSteamId = steamId;
+                    _lastEncryptedSteamId = steamId != null ? _packetEncrypter.EncryptUtf8(steamId) : null;
+                }
+                encryptedSteamId = _lastEncryptedSteamId;
             }
 
             return new { 
                 version = _settings.Version,
-                steamId = _lastEncryptedSteamId,
+                steamId = encryptedSteamId,
             };
         }
 
