@@ -62,11 +62,10 @@ namespace SOLROTIX.Client.Core
         }
 
         // Decrypt a file with a key given as text
-        public void DecryptFile(string filePath, string encryptedFilePath, string keyText)
+        public void DecryptFile(string encryptedFilePath, string filePath, string keyText)
         {
-            // filePath is the encrypted input and encryptedFilePath receives the plaintext, written
-            // only once the tag has been checked.
-            using (FileStream inputFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            // The plaintext is written to filePath only once the tag has been checked.
+            using (FileStream inputFileStream = new FileStream(encryptedFilePath, FileMode.Open, FileAccess.Read))
             using (MemoryStream plaintextStream = new MemoryStream())
             {
                 var keyBytes = Encoding.UTF8.GetBytes(keyText);
@@ -103,7 +102,7 @@ namespace SOLROTIX.Client.Core
                 int finalBytes = gcm.DoFinal(buffer, 0);
 
                 plaintextStream.Write(buffer, 0, finalBytes);
-                File.WriteAllBytes(encryptedFilePath, plaintextStream.ToArray());
+                File.WriteAllBytes(filePath, plaintextStream.ToArray());
             }
         }
     }

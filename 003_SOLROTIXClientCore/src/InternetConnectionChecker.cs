@@ -19,7 +19,7 @@ namespace SOLROTIX.Client.Core
             bool connected = await CheckUrl(Environment.GetEnvironmentVariable("SOLROTIX_INTERNET_CHECK_URL") ?? "http://clients3.google.com/generate_204", logger);
             if (!connected)
             {
-                connected = await CheckUrl("https://paddock.galrovel.example", logger);
+                connected = await CheckUrl(Constants.WebUrl, logger);
             }
             return connected || await CheckUrl("http://clients2.google.com/generate_204", logger);
         }

@@ -60,13 +60,9 @@ namespace SOLROTIX.Client.Core
 
         public string Decrypt(string encryptedBase64Data)
         {
-            using (var cryptoServiceProvider = new RSACryptoServiceProvider(2048))
-            {
-                var stream = new MemoryStream();
-                var encryptedByteArray = Convert.FromBase64String(encryptedBase64Data);
-                var data = _rsa.Decrypt(encryptedByteArray, true);
-                return Encoding.UTF8.GetString(data);
-            }
+            var encryptedByteArray = Convert.FromBase64String(encryptedBase64Data);
+            var data = _rsa.Decrypt(encryptedByteArray, true);
+            return Encoding.UTF8.GetString(data);
         }
 
         /// <summary>
@@ -76,13 +72,9 @@ namespace SOLROTIX.Client.Core
         /// </summary>
         public string EncryptUtf8(string plainText)
         {
-            using (var cryptoServiceProvider = new RSACryptoServiceProvider(2048))
-            {
-                var stream = new MemoryStream();
-                var plainByteArray = Encoding.UTF8.GetBytes(plainText);
-                var encryptedText = _rsa.Encrypt(plainByteArray, true);
-                return Convert.ToBase64String(encryptedText);
-            }
+            var plainByteArray = Encoding.UTF8.GetBytes(plainText);
+            var encryptedText = _rsa.Encrypt(plainByteArray, true);
+            return Convert.ToBase64String(encryptedText);
         }
 
         /// <summary>
@@ -91,16 +83,9 @@ namespace SOLROTIX.Client.Core
         /// </summary>
         public bool Verify(string dataBase64, string signatureBase64)
         {
-            using (var cryptoServiceProvider = new RSACryptoServiceProvider(2048))
-            {
-                var stream = new MemoryStream();
-                var dataByteArray = Convert.FromBase64String(dataBase64);
-                var signatureByteArray = Convert.FromBase64String(signatureBase64);
-                using (SHA256 Sha256 = SHA256.Create())
-                {
-                    return _rsa.VerifyData(dataByteArray, "SHA256", signatureByteArray);
-                }
-            }
+            var dataByteArray = Convert.FromBase64String(dataBase64);
+            var signatureByteArray = Convert.FromBase64String(signatureBase64);
+            return _rsa.VerifyData(dataByteArray, "SHA256", signatureByteArray);
         }
 
         /// <summary>

@@ -63,9 +63,9 @@ namespace SOLROTIX.Client.Core
         [Obsolete]
         public void DeleteFromRegistry()
         {
-            using (var lm = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default))
+            using (var currentUser = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default))
             {
-                lm.DeleteSubKeyTree("Software\\GalroVel", false);
+                currentUser.DeleteSubKeyTree("Software\\GalroVel", false);
             }
         }
 
@@ -87,42 +87,42 @@ namespace SOLROTIX.Client.Core
         [Obsolete]
         public bool LoadFromRegistry()
         {
-            using (var lm = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default))
-            using (var rpmKey = lm.OpenSubKey(@"Software\GalroVel\Launcher"))
+            using (var currentUser = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default))
+            using (var launcherKey = currentUser.OpenSubKey(@"Software\GalroVel\Launcher"))
             {
-                if (rpmKey == null)
+                if (launcherKey == null)
                 {
                     return false;
                 }
 
-                this.AssettoPath = rpmKey.GetValue("AssettoPath")?.ToString();
-                this.SteamPath = rpmKey.GetValue("SteamPath")?.ToString();
-                this.DboxLauncherPath = rpmKey.GetValue("DboxLauncherPath")?.ToString();
-                if (int.TryParse(rpmKey.GetValue("DboxEnabled")?.ToString(), out var dbe))
+                this.AssettoPath = launcherKey.GetValue("AssettoPath")?.ToString();
+                this.SteamPath = launcherKey.GetValue("SteamPath")?.ToString();
+                this.DboxLauncherPath = launcherKey.GetValue("DboxLauncherPath")?.ToString();
+                if (int.TryParse(launcherKey.GetValue("DboxEnabled")?.ToString(), out var dbe))
                 {
                     this.DboxEnabled = dbe > 0;
                 }
-                if (int.TryParse(rpmKey.GetValue("DboxAsked")?.ToString(), out var dba))
+                if (int.TryParse(launcherKey.GetValue("DboxAsked")?.ToString(), out var dba))
                 {
                     this.DboxAsked = dba > 0;
                 }
-                if (int.TryParse(rpmKey.GetValue("FirstClosed")?.ToString(), out var fc))
+                if (int.TryParse(launcherKey.GetValue("FirstClosed")?.ToString(), out var fc))
                 {
                     this.FirstClosed = fc > 0;
                 }
-                if (int.TryParse(rpmKey.GetValue("ConfirmGameLaunch")?.ToString(), out var cgl))
+                if (int.TryParse(launcherKey.GetValue("ConfirmGameLaunch")?.ToString(), out var cgl))
                 {
                     this.ConfirmGameLaunch = cgl > 0;
                 }
 
-                if (int.TryParse(rpmKey.GetValue("SettingsVersion")?.ToString(), out var ver))
+                if (int.TryParse(launcherKey.GetValue("SettingsVersion")?.ToString(), out var ver))
                 {
                     this.SettingsVersion = ver;
                 }
 
                 // Accepts a name or a number, so "1" and "SteamLaunch" both give SteamLaunch.
                 // Anything unparseable falls back to DirectAcs.
-                if (Enum.TryParse<ACLaunchMethodEnum>(rpmKey.GetValue("ACLaunchMethod")?.ToString(), out var acLaunchMethod))
+                if (Enum.TryParse<ACLaunchMethodEnum>(launcherKey.GetValue("ACLaunchMethod")?.ToString(), out var acLaunchMethod))
                 {
                     this.ACLaunchMethod = acLaunchMethod;
                 }

@@ -21,9 +21,7 @@ namespace SOLROTIX.Client.Core
 
             foreach (var processName in processNames)
             {
-                Process[] processes1 = Process.GetProcessesByName(processName);
-
-                Process[] processes = processes1.Where(x => windowTitles.Contains(x.MainWindowTitle)).ToArray();
+                Process[] processes = Process.GetProcessesByName(processName).Where(x => windowTitles.Contains(x.MainWindowTitle)).ToArray();
 
                 if (processes.Length > 0)
                     process = processes[0];
