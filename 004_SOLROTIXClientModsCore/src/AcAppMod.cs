@@ -45,17 +45,16 @@ namespace SOLROTIX.Client.Mods.Core
 
         private static async Task InstallApp(GameModDto mod, ModContext context)
         {
-            var data = mod.GetData();
             var modHelper = new ModHelper(context.Settings, context.Logger, context.UserInteractionService);
 
-            var extractedPath = await modHelper.DownloadMod(mod, context.ProgressReport, context.CancellationToken);
+            var packageFile = await modHelper.DownloadMod(mod, context.ProgressReport, context.CancellationToken);
 
-            var amFolder = context.Settings.AssettoPath;
+            var assettoFolder = context.Settings.AssettoPath;
 
-            context.Logger.Info("Installing downloaded mod " + Newtonsoft.Json.JsonConvert.SerializeObject(mod) + " to " + amFolder);
+            context.Logger.Info("Installing downloaded mod " + Newtonsoft.Json.JsonConvert.SerializeObject(mod) + " to " + assettoFolder);
 
             // Extracts into the game root; ExtractFilterEntries limits what may land there.
-            await PackageExtractHelper.ExtractZipWithProgress(extractedPath, amFolder, context.ProgressReport, false, context.CancellationToken, ExtractFilterEntries);
+            await PackageExtractHelper.ExtractZipWithProgress(packageFile, assettoFolder, context.ProgressReport, false, context.CancellationToken, ExtractFilterEntries);
         }
 
         private static void EnableApp(string name, ModContext context)

@@ -24,9 +24,9 @@ namespace SOLROTIX.Client.Mods.Core
                 return false;
             }
 
-            var v = FileVersionInfo.GetVersionInfo(dWrite);
+            var versionInfo = FileVersionInfo.GetVersionInfo(dWrite);
             // The patch is recognised by a case-insensitive prefix of the DLL's file description.
-            if (!(v.FileDescription ?? string.Empty).ToLower().StartsWith("custom shaders patch"))
+            if (!(versionInfo.FileDescription ?? string.Empty).ToLower().StartsWith("custom shaders patch"))
             {
                 errorMessage("Custom Shaders Patch is not installed. Minimum version " + data.CspMinVersion + " is required. See FAQ for more information.");
                 return false;
@@ -34,7 +34,7 @@ namespace SOLROTIX.Client.Mods.Core
 
             // A missing CspMinVersion defaults to 0.1.60. An unparseable file version fails.
             // Comparison is per component, e.g. 0.1.79 >= 0.1.60.
-            if (!(Version.TryParse(v.FileVersion, out var version) && Version.TryParse(data.CspMinVersion ?? "0.1.60", out var minVersion) && version >= minVersion))
+            if (!(Version.TryParse(versionInfo.FileVersion, out var version) && Version.TryParse(data.CspMinVersion ?? "0.1.60", out var minVersion) && version >= minVersion))
             {
                 errorMessage("Custom shaders patch minimum version " + data.CspMinVersion + " is required. See FAQ for more information.");
                 return false;
@@ -44,15 +44,15 @@ namespace SOLROTIX.Client.Mods.Core
             var iniLocal = new IniFile(Path.Combine(context.Settings.AssettoPath, "extension", "config", "general.ini"));
 
             // A missing file or key yields null.
-            var u1 = iniMy.ReadIfExists() ? iniMy.GetValue("BASIC", "ENABLED") : null;
-            var u2 = iniLocal.ReadIfExists() ? iniLocal.GetValue("BASIC", "ENABLED") : null;
+            var enabledMy = iniMy.ReadIfExists() ? iniMy.GetValue("BASIC", "ENABLED") : null;
+            var enabledLocal = iniLocal.ReadIfExists() ? iniLocal.GetValue("BASIC", "ENABLED") : null;
 
             // ENABLED=1 in the documents config passes regardless of the game-folder value.
             // Otherwise an explicit "0" in either file fails, and anything else passes. For
             // example, null and "1" pass, while null and "0" fail.
-            if (u1 != "1")
+            if (enabledMy != "1")
             {
-                if (u1 == "0" || u2 == "0")
+                if (enabledMy == "0" || enabledLocal == "0")
                 {
                     errorMessage("Please enable Custom Shaders Patch. See FAQ for more information.");
                     return false;

@@ -26,7 +26,7 @@ namespace SOLROTIX.Client.Mods.Core
             {
                 var steamHelper = new SteamHelper(_logger);
                 // Steam's app info is tried first; its folder path wins when non-empty.
-                var info = steamHelper.GetAppInfo(244210, steamPath);
+                var info = steamHelper.GetAppInfo(SteamHelper.AppId_AssettoCorsa, steamPath);
                 if (info != null && !string.IsNullOrEmpty(info.FolderPath))
                     return info.FolderPath;
 

@@ -78,11 +78,9 @@ namespace SOLROTIX.Client.Mods.Core
 
             var paramBucket = new ParamParser(parameters.Params);
 
-            var modsGameState = mods;
-
             var modHelper = new ModHelper(_settings, _logger, null);
 
-            foreach (var modDto in modsGameState)
+            foreach (var modDto in mods)
             {
                 _logger.Info("Launching with mod: " + Newtonsoft.Json.JsonConvert.SerializeObject(modDto));
             }
@@ -103,7 +101,7 @@ namespace SOLROTIX.Client.Mods.Core
                 try
                 {
                     // NOTE: Prelaunch mods after main process already started for files to be already accessible.
-                    foreach (var modDto in modsGameState)
+                    foreach (var modDto in mods)
                     {
                         modHelper.PrepareModBeforeLaunch(modDto, _assettoPath);
                     }
@@ -189,7 +187,7 @@ namespace SOLROTIX.Client.Mods.Core
                 {
                     // Runs after both success and failure. Errors here are logged and swallowed so
                     // they do not replace the launch exception being rethrown.
-                    foreach (var modDto in modsGameState)
+                    foreach (var modDto in mods)
                     {
                         modHelper.DoAfterModLaunch(modDto, _assettoPath);
                     }
@@ -281,7 +279,7 @@ namespace SOLROTIX.Client.Mods.Core
             {
                 var helper = new SteamHelper(_logger);
 
-                var appInfo = helper.GetAppInfo(int.Parse(_steamAppidAssettoCorsa), steamPath);
+                var appInfo = helper.GetAppInfo(SteamHelper.AppId_AssettoCorsa, steamPath);
 
                 if (appInfo != null && !string.IsNullOrEmpty(appInfo.FolderPath))
                 {
@@ -553,10 +551,10 @@ namespace SOLROTIX.Client.Mods.Core
 
             var contents = InternalResources.initial_race;
 
-            IniParser.Model.IniData d;
+            IniParser.Model.IniData raceIni;
             try
             {
-                d = new IniParser.Parser.IniDataParser().Parse(contents);
+                raceIni = new IniParser.Parser.IniDataParser().Parse(contents);
             }
             catch
             {
@@ -565,39 +563,39 @@ namespace SOLROTIX.Client.Mods.Core
 
                 File.WriteAllText(raceIniPath, InternalResources.initial_race);
 
-                d = new IniParser.Parser.IniDataParser().Parse(contents);
+                raceIni = new IniParser.Parser.IniDataParser().Parse(contents);
             }
 
             _logger.Info($"modifying contents");
 
-            d.Sections["RACE"]["MODEL"] = parameters.Car;
-            d.Sections["RACE"]["SKIN"] = parameters.Skin;
-            d.Sections["RACE"]["TRACK"] = parameters.Track;
-            d.Sections["RACE"]["CONFIG_TRACK"] = parameters.TrackConfig;
+            raceIni.Sections["RACE"]["MODEL"] = parameters.Car;
+            raceIni.Sections["RACE"]["SKIN"] = parameters.Skin;
+            raceIni.Sections["RACE"]["TRACK"] = parameters.Track;
+            raceIni.Sections["RACE"]["CONFIG_TRACK"] = parameters.TrackConfig;
 
-            d.Sections["REMOTE"]["SERVER_IP"] = parameters.RemoteIp;
-            d.Sections["REMOTE"]["SERVER_PORT"] = parameters.TcpPort.ToString();
-            d.Sections["REMOTE"]["SERVER_NAME"] = parameters.Title;
-            d.Sections["REMOTE"]["SERVER_HTTP_PORT"] = parameters.HttpPort.ToString();
-            d.Sections["REMOTE"]["REQUESTED_CAR"] = parameters.Car;
-            d.Sections["REMOTE"]["NAME"] = parameters.DriverName;
+            raceIni.Sections["REMOTE"]["SERVER_IP"] = parameters.RemoteIp;
+            raceIni.Sections["REMOTE"]["SERVER_PORT"] = parameters.TcpPort.ToString();
+            raceIni.Sections["REMOTE"]["SERVER_NAME"] = parameters.Title;
+            raceIni.Sections["REMOTE"]["SERVER_HTTP_PORT"] = parameters.HttpPort.ToString();
+            raceIni.Sections["REMOTE"]["REQUESTED_CAR"] = parameters.Car;
+            raceIni.Sections["REMOTE"]["NAME"] = parameters.DriverName;
             // TEAM and SETUP are cleared rather than left at template values.
-            d.Sections["REMOTE"]["TEAM"] = "";
-            d.Sections["REMOTE"]["PASSWORD"] = parameters.Password;
-            d.Sections["REMOTE"]["GUID"] = parameters.DriverGuid;
-            d.Sections["REMOTE"]["ACTIVE"] = "1";
+            raceIni.Sections["REMOTE"]["TEAM"] = "";
+            raceIni.Sections["REMOTE"]["PASSWORD"] = parameters.Password;
+            raceIni.Sections["REMOTE"]["GUID"] = parameters.DriverGuid;
+            raceIni.Sections["REMOTE"]["ACTIVE"] = "1";
 
-            d.Sections["CAR_0"]["SETUP"] = "";
-            d.Sections["CAR_0"]["MODEL"] = parameters.Car;
-            d.Sections["CAR_0"]["SKIN"] = parameters.Skin;
-            d.Sections["CAR_0"]["DRIVER_NAME"] = parameters.DriverName;
-            d.Sections["CAR_0"]["NATIONALITY"] = parameters.NationalityCode3;
-            d.Sections["CAR_0"]["NATION_CODE"] = parameters.NationalityCode3;
+            raceIni.Sections["CAR_0"]["SETUP"] = "";
+            raceIni.Sections["CAR_0"]["MODEL"] = parameters.Car;
+            raceIni.Sections["CAR_0"]["SKIN"] = parameters.Skin;
+            raceIni.Sections["CAR_0"]["DRIVER_NAME"] = parameters.DriverName;
+            raceIni.Sections["CAR_0"]["NATIONALITY"] = parameters.NationalityCode3;
+            raceIni.Sections["CAR_0"]["NATION_CODE"] = parameters.NationalityCode3;
 
-            d.Sections["REPLAY"]["ACTIVE"] = "0";
+            raceIni.Sections["REPLAY"]["ACTIVE"] = "0";
 
             _logger.Info($"writing race ini with join parameters \"{raceIniPath}\"...");
-            File.WriteAllText(raceIniPath, d.ToString(iniFormatter));
+            File.WriteAllText(raceIniPath, raceIni.ToString(iniFormatter));
             _logger.Info("OK");
         }
     }

@@ -16,35 +16,35 @@ namespace SOLROTIX.Client.Mods.Core
             var tempRootFolder = Path.Combine(Path.GetTempPath(), "SolrotixAppTemp");
             var carJsonFileName = Path.GetFileName(skin.CarJsonFile);
             var zipFile = Path.Combine(tempRootFolder, "SolrotixLiveryPackage_" + carJsonFileName + ".zip");
-            var skinFolderName = Path.Combine(tempRootFolder, carJsonFileName);            
+            var stagingFolder = Path.Combine(tempRootFolder, carJsonFileName);            
 
             // Leftovers from an earlier run are removed first, because File.Copy without overwrite
             // and ZipFile.CreateFromDirectory both throw on an existing target.
-            if (Directory.Exists(skinFolderName))
-                Directory.Delete(skinFolderName, true);
+            if (Directory.Exists(stagingFolder))
+                Directory.Delete(stagingFolder, true);
 
             if (File.Exists(zipFile))
                 File.Delete(zipFile);
 
-            Directory.CreateDirectory(skinFolderName);
+            Directory.CreateDirectory(stagingFolder);
 
             try
             {
                 // Archive layout is Cars/<json> plus, optionally, Liveries/<folder>/..., at the
                 // zip root because includeBaseDirectory is false.
-                Directory.CreateDirectory(Path.Combine(skinFolderName, "Cars"));
-                File.Copy(skin.CarJsonFile, Path.Combine(skinFolderName, "Cars", carJsonFileName));
+                Directory.CreateDirectory(Path.Combine(stagingFolder, "Cars"));
+                File.Copy(skin.CarJsonFile, Path.Combine(stagingFolder, "Cars", carJsonFileName));
 
                 if (skin.LiveryFolder != null)
                 {
-                    Directory.CreateDirectory(Path.Combine(skinFolderName, "Liveries"));
-                    FileCopyHelper.Copy(skin.LiveryFolder, Path.Combine(skinFolderName, "Liveries", Path.GetFileName(skin.LiveryFolder)));
+                    Directory.CreateDirectory(Path.Combine(stagingFolder, "Liveries"));
+                    FileCopyHelper.Copy(skin.LiveryFolder, Path.Combine(stagingFolder, "Liveries", Path.GetFileName(skin.LiveryFolder)));
                     // The preview is written into the staged copy, so the user's own livery folder
                     // is never modified.
-                    GeneratePreviewJpgFile(skin, Path.Combine(skinFolderName, "Liveries", Path.GetFileName(skin.LiveryFolder), "preview.jpg"));
+                    GeneratePreviewJpgFile(skin, Path.Combine(stagingFolder, "Liveries", Path.GetFileName(skin.LiveryFolder), "preview.jpg"));
                 }
 
-                ZipFile.CreateFromDirectory(skinFolderName, zipFile, CompressionLevel.Optimal, false);
+                ZipFile.CreateFromDirectory(stagingFolder, zipFile, CompressionLevel.Optimal, false);
 
                 // The finally block removes the staging folder even on failure. The zip stays in
                 // the temp folder for the caller.
@@ -52,8 +52,8 @@ namespace SOLROTIX.Client.Mods.Core
             }
             finally
             {
-                if (Directory.Exists(skinFolderName))
-                    Directory.Delete(skinFolderName, true);
+                if (Directory.Exists(stagingFolder))
+                    Directory.Delete(stagingFolder, true);
             }
         }
         private void GeneratePreviewJpgFile(AccSkin skin, string outputFile)
