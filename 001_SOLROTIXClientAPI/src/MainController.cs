@@ -30,7 +30,7 @@ namespace SOLROTIX.Client.API
         /// <summary>
         /// Public key that checks /secure signatures and encrypts the account id returned by Info.
         /// </summary>
-        private static PacketEncrypter _packetEncrypter = new PacketEncrypter("-----BEGIN PUBLIC KEY-----\r\nMIIBIjANBgkqhkiG9w0BAQEFAAOCAQ8AMIIBCgKCAQEAux3BK3cTAhxgDIKR2Xol\r\nGxsNxJa3u/DAp/WGYFb0d3URW7LdjXXL6KbCv/l9xqxLSTtF1Szsj6LQsXtsjaTv\r\n9C7Gg4WmwK4HDaEHMgOX7STvXb9CmvOOhRP1WJEJm1eYFHMMimhdHQqc4WEaORtT\r\nQpiftshJq7HM+hDE73LVXfPjSzL/lBF/clToAgXmNgFnuynTcplZwqRVvQS0p8jO\r\nCm623ghHotpw5SE2ZbtvmqdtsLfnzhYG0HklL8x4MLkyixnnjb+uQ5Hyd2omSss7\r\nFI4gMD5AjRwWY9fDCuRaeYWYvWQfgm9D+wbd5fMj2dYi0SGHYAuhCaVgeh1aLLRH\r\n+QIDAQAB\r\n-----END PUBLIC KEY-----\r\n");
+        private static PacketEncrypter _packetEncrypter = new PacketEncrypter(Constants.SolrotixApiPublicKey);
         /// <summary>
         /// New for each process, so secure params issued before a restart never pass
         /// CheckSecureParams.
@@ -42,8 +42,7 @@ namespace SOLROTIX.Client.API
         public string GetSecureParams()
         {
             // The portal signs this back inside an envelope; it is accepted for five minutes.
-            var secureParams = _instanceId + ":" + DateTime.Now.ToString("s");
-            return secureParams;
+            return _instanceId + ":" + DateTime.Now.ToString("s");
         }
 
         /// <summary>
@@ -124,22 +123,22 @@ namespace SOLROTIX.Client.API
             // to an empty string.
             try
             {
-                var path = envelope.Type;
+                var type = envelope.Type;
 
-                if (path == "LaunchAc")
+                if (type == "LaunchAc")
                 {
                     var launchRequest = JsonConvert.DeserializeObject<LaunchAcRequestDto>(envelope.PayloadJson);
                     return LaunchAc(launchRequest);
                 }
-                else if (path == "Ping")
+                else if (type == "Ping")
                 {
                     return Ping();
                 }
-                else if (path == "Info")
+                else if (type == "Info")
                 {
                     return Info();
                 }
-                else if (path == "CheckContent")
+                else if (type == "CheckContent")
                 {
                     this.LogCall("CheckContent");
 
@@ -148,7 +147,7 @@ namespace SOLROTIX.Client.API
                         ?? new CheckContentRequestDto();
                     return _callbacks.CheckContent(checkContentRequest);
                 }
-                else if (path == "InstallContent")
+                else if (type == "InstallContent")
                 {
                     this.LogCall("InstallContent");
 
@@ -156,7 +155,7 @@ namespace SOLROTIX.Client.API
                         ?? new InstallContentRequestDto();
                     return _callbacks.InstallContent(request);
                 }
-                else if (path == "UploadCarLivery")
+                else if (type == "UploadCarLivery")
                 {
                     this.LogCall("UploadCarLivery");
 
@@ -193,8 +192,7 @@ namespace SOLROTIX.Client.API
         {
             Logger.Current.Info($"Received LaunchAc request, {JsonConvert.SerializeObject(request)}");
 
-            var result = _callbacks.LaunchRequest(request);
-            return result;
+            return _callbacks.LaunchRequest(request);
         }
 
         private void LogCall(string name)
@@ -210,13 +208,12 @@ namespace SOLROTIX.Client.API
         {
             // Web API sends a returned HttpResponseMessage as is, so the 500 status reaches the
             // caller.
-            var ret = new HttpResponseMessage(System.Net.HttpStatusCode.InternalServerError)
+            return new HttpResponseMessage(System.Net.HttpStatusCode.InternalServerError)
             {
                 Content = new StringContent(
                     JsonConvert.SerializeObject(new { message = (ex.InnerException ?? ex).Message }),
                     Encoding.UTF8, "application/json")
             };
-            return ret;
         }
     }
 }
