@@ -212,7 +212,7 @@ namespace SOLROTIX.Client.App
             this.actionButton.TabIndex = 5;
             this.actionButton.Text = "Check";
             this.actionButton.UseVisualStyleBackColor = false;
-            this.actionButton.Click += new System.EventHandler(this.updateButton_Click);
+            this.actionButton.Click += new System.EventHandler(this.actionButton_Click);
             this.actionButton.Paint += new System.Windows.Forms.PaintEventHandler(this.actionButton_Paint);
             // 
             // panel1

@@ -23,9 +23,6 @@ namespace SOLROTIX.Client.App
 {
     public partial class MainForm : Form
     {
-        private const int WM_QUERYENDSESSION = 0x0011;
-        private const int WM_ENDSESSION = 0x0016;
-
         private readonly SelfUpdater _updater = new SelfUpdater();
         private readonly SettingsModel _settings = new SettingsModel();
         private readonly VerifiedModsCache _verifiedModsCache = new VerifiedModsCache();
@@ -99,7 +96,7 @@ namespace SOLROTIX.Client.App
                     // The launcher can report not running while Steam still shows app 244210,
                     // which DetectGames reports as Assetto Corsa. Cleanup is deferred until Steam
                     // no longer reports it, and this is checked again on every tick.
-                    var acIsRunning = SOLROTIX.SteamClient.Helper.SteamHelper.IsAppRunning(244210);
+                    var acIsRunning = SteamHelper.IsAppRunning(SteamHelper.AppId_AssettoCorsa);
                     if (acIsRunning)
                     {
                         actionButton.Text = "Waiting for AC to finish...";
@@ -120,7 +117,7 @@ namespace SOLROTIX.Client.App
             {
                 _isSteamRunning = SteamHelper.IsSteamRunning();
                 _isSteamUserLoggedIn = SteamHelper.IsSteamLoggedIn();
-                _isAcRunning = SteamHelper.IsAppRunning(244210);
+                _isAcRunning = SteamHelper.IsAppRunning(SteamHelper.AppId_AssettoCorsa);
             }
 
             // Ends the confirmation window opened by ApiLaunchRequest. Ten seconds after the
@@ -312,14 +309,14 @@ namespace SOLROTIX.Client.App
 
             try
             {
-                var filteredMods = _assettoLaunchRequest.Mods ?? new List<GameModDto>();
+                var mods = _assettoLaunchRequest.Mods ?? new List<GameModDto>();
 
                 // Assigned before Launch so the timer tracks this launcher. After a successful
                 // launch it stays set until the game exits, and the state shows "Running..." until
                 // then.
                 _launcher = new AcGameLauncher(_settings, Logger.Current);
 
-                await Task.Run(() => _launcher.Launch(_assettoLaunchRequest, filteredMods, _assettoLaunchRequest.SafeMode));
+                await Task.Run(() => _launcher.Launch(_assettoLaunchRequest, mods, _assettoLaunchRequest.SafeMode));
 
                 // Clearing the deadline stops the expiry on the timer from wiping the request
                 // while the game runs.
@@ -396,9 +393,9 @@ namespace SOLROTIX.Client.App
                 // leaves _isSteamMissing false.
                 if (string.IsNullOrEmpty(_settings.SteamPath))
                 {
-                    var shInst = new SteamHelper(Logger.Current);
+                    var steamHelper = new SteamHelper(Logger.Current);
 
-                    var steamPath = shInst.FindSteamInstallPath();
+                    var steamPath = steamHelper.FindSteamInstallPath();
 
                     if (steamPath == null)
                     {
@@ -447,11 +444,11 @@ namespace SOLROTIX.Client.App
         {
             _detectedGames.Clear();
 
-            if (SOLROTIX.SteamClient.Helper.SteamHelper.IsAppInstalled(244210))
+            if (SteamHelper.IsAppInstalled(SteamHelper.AppId_AssettoCorsa))
             {
                 _detectedGames.Add("Assetto Corsa");
             }
-            if (SOLROTIX.SteamClient.Helper.SteamHelper.IsAppInstalled(805550))
+            if (SteamHelper.IsAppInstalled(SteamHelper.AppId_AssettoCorsaCompetizione))
             {
                 _detectedGames.Add("Assetto Corsa Competizione");
             }
@@ -791,7 +788,7 @@ namespace SOLROTIX.Client.App
             
         }
 
-        private async void updateButton_Click(object sender, EventArgs e)
+        private async void actionButton_Click(object sender, EventArgs e)
         {
             // Dispatches on the tag set by UpdateState. A null tag does nothing except refresh the
             // state.
@@ -986,7 +983,7 @@ namespace SOLROTIX.Client.App
         protected override void WndProc(ref Message m)
         {
             // Close for real when the Windows session ends
-            if (m.Msg == WM_QUERYENDSESSION || m.Msg == WM_ENDSESSION)
+            if (m.Msg == NativeMethods.WM_QUERYENDSESSION || m.Msg == NativeMethods.WM_ENDSESSION)
             {
                 // Mark the message as handled
                 m.Result = new IntPtr(1);

@@ -198,19 +198,19 @@ namespace SOLROTIX.Client.App
         {
             try
             {
-                RegistryHive[] rootKeys = new[]
+                RegistryHive[] hives = new[]
                 {
                     RegistryHive.CurrentUser,
                     RegistryHive.LocalMachine,
                 };
 
-                foreach (var rootKey in rootKeys)
+                foreach (var hive in hives)
                 {
-                    using (RegistryKey hive = RegistryKey.OpenBaseKey(rootKey, RegistryView.Default))
+                    using (RegistryKey baseKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default))
                     {
-                        using (var steamKey = hive.OpenSubKey(key))
+                        using (var subKey = baseKey.OpenSubKey(key))
                         {
-                            var value = steamKey?.GetValue(valueKey)?.ToString();
+                            var value = subKey?.GetValue(valueKey)?.ToString();
                             if (value != null)
                             {
                                 return value;

@@ -14,8 +14,8 @@ namespace SOLROTIX.Client.App
 
         public static void Create(string linkPath, string executablePath, string arguments = "")
         {
-            var shDest = (WshShell)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8")));
-            var shortCut = shDest.CreateShortcut(linkPath + ".lnk") as IWshShortcut;
+            var shell = (WshShell)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8")));
+            var shortCut = shell.CreateShortcut(linkPath + ".lnk") as IWshShortcut;
             shortCut.Arguments = arguments;
             shortCut.TargetPath = executablePath;
             shortCut.WindowStyle = 1;

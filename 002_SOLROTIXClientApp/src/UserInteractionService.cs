@@ -15,7 +15,7 @@ namespace SOLROTIX.Client.App
 
         public void ShowInfo(string message)
         {
-            var result = MessageBox.Show(message, "SOLROTIX Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(message, "SOLROTIX Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public void ShowError(string message)

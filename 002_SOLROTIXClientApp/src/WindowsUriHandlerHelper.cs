@@ -12,7 +12,6 @@ namespace SOLROTIX.Client.App
                 {
                     if (key != null)
                     {
-                        key.Dispose();
                         return true;
                     }
                     return false;

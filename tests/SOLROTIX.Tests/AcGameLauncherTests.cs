@@ -134,7 +134,7 @@ namespace SOLROTIX.Tests
                 Thread.Sleep(1100);
                 typeof(SOLROTIX.Client.App.MainForm).GetMethod("UpdateState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(app.Form, null);
                 Assert.Equal("Launch - Sunday Cup (9)", button.Text);
-                var click = typeof(SOLROTIX.Client.App.MainForm).GetMethod("updateButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var click = typeof(SOLROTIX.Client.App.MainForm).GetMethod("actionButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 click.Invoke(app.Form, new object[] { button, EventArgs.Empty });
                 MainFormHarness.Pump(System.Threading.Tasks.Task.Run(() =>
                 {
