@@ -19,4 +19,4 @@ export SOLROTIX_INTERNET_CHECK_URL=http://127.0.0.1:5080/generate_204
 export SOLROTIX_UPDATER_URL=http://127.0.0.1:5080/client-app
 export SOLROTIX_PORTAL_API_URL=http://127.0.0.1:5080
 export MONO_IOMAP=all
-xvfb-run -a -s "-screen 0 1024x768x24" mono "002_SOLROTIXClientApp/bin/Debug/net48/SOLROTIX Client.exe" "$@"
+xvfb-run -a -s "-screen 0 1024x768x24" mono "SOLROTIX.Client.App/bin/Debug/net48/SOLROTIX Client.exe" "$@"

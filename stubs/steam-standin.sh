@@ -6,7 +6,7 @@
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 steam=$(realpath -m "${1:-$HOME/SteamStandIn}")
-natives="$here/../002_SOLROTIXClientApp/bin/Debug/net48/native"
+natives="$here/../SOLROTIX.Client.App/bin/Debug/net48/native"
 game="$steam/steamapps/common/assettocorsa"
 
 mkdir -p "$steam/config" "$game/system/cfg" "$game/apps/python" "$game/content/cars" "$HOME/Assetto Corsa/cfg"
