@@ -3,7 +3,6 @@ using System.Net.Http.Formatting;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using Unity;
-using UnityDependencyResolver = SOLROTIX.Client.API.UnityDependencyResolver;
 
 namespace SOLROTIX.Client.API
 {
